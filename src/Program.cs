@@ -31,7 +31,7 @@ class Program
             }
         }
         var json = JsonSerializer.Serialize(results, new JsonSerializerOptions { WriteIndented = true });
-        // The working folder must already exist beside root, or WriteAllText throws.
+        Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(root)!, "_fabrication_00VB"));
         File.WriteAllText(Path.Combine(Path.GetDirectoryName(root)!, "_fabrication_00VB", "schema_validation.json"), json);
         Console.WriteLine($"Validation enregistrée : {results.Count} fichiers.");
     }
